@@ -79,28 +79,28 @@ public class SpawnPickupsController : MonoBehaviour
 
     void SetPickups()
     {
-        // Each pass loads the lowest unlocked crate not yet loaded, so after TotalcratesUnlocked
-        // passes every unlocked crate is assigned.
+        // Each pass loads the lowest unlocked crate not yet loaded into slot i, so after
+        // TotalcratesUnlocked passes the unlocked crates fill the first slots that the spawns read.
         for (int i = 0; i < TotalcratesUnlocked; i++)
         {
             if (crate0Unlocked && !crate0isLoaded)
             {
-                openCrates[0].crate = crate0PickupItems;
+                openCrates[i].crate = crate0PickupItems;
                 crate0isLoaded = true;
             }
             else if (crate1Unlocked && !crate1isLoaded)
             {
-                openCrates[1].crate = crate1PickupItems;
+                openCrates[i].crate = crate1PickupItems;
                 crate1isLoaded = true;
             }
             else if (crate2Unlocked && !crate2isLoaded)
             {
-                openCrates[2].crate = crate2PickupItems;
+                openCrates[i].crate = crate2PickupItems;
                 crate2isLoaded = true;
             }
             else if (crate3Unlocked && !crate3isLoaded)
             {
-                openCrates[3].crate = crate3PickupItems;
+                openCrates[i].crate = crate3PickupItems;
                 crate3isLoaded = true;
             }
         }

@@ -101,4 +101,16 @@ namespace Belderix.Achievements
         public Sprite icon;
         public Type type;
     }
+
+    public enum Type
+    {
+        GlassEye,
+        HeadHunter,
+        MarksMan,
+        SharpShooter,
+        Assault,
+        ShockTrooper,
+        ProfessionalKiller,
+        LoneWolf
+    }
 }

@@ -2,6 +2,18 @@ using UnityEngine;
 
 namespace Belderix.Statistics
 {
+    public enum Type
+    {
+        HeadShots,
+        EnemyKills
+    }
+
+    public enum TextType
+    {
+        String,
+        Time
+    }
+
     [System.Serializable]
     public class StatsData
     {
