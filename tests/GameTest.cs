@@ -37,6 +37,11 @@ public abstract class GameTest
     {
         Scenes.Level();
         Engine.Run(0.02f);
+        KeepEnemiesAway();
+    }
+
+    protected static void KeepEnemiesAway()
+    {
         foreach (GameObject wave in Find<LevelHandler>().EnemyWaves)
             wave.SetActive(false);
     }

@@ -107,8 +107,7 @@ public class PropTests : GameTest
         SpawnPickupsController pickups = Find<SpawnPickupsController>();
         pickups.spawnHealthRate = 1;
         Engine.Run(0.02f);
-        foreach (GameObject wave in Find<LevelHandler>().EnemyWaves)
-            wave.SetActive(false);
+        KeepEnemiesAway();
         GameObject[] items = GameObject.FindGameObjectsWithTag("Pickup");
         Assert.Equal(pickups.spawnPoints.Select(p => p.position), items.Select(i => i.transform.position));
         Assert.All(items, i => Assert.InRange(i.GetComponent<PickupItem>().weaponIndex, 0, 4));
