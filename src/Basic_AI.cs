@@ -126,9 +126,6 @@ public class Basic_AI : MonoBehaviour
         col = GetComponentsInChildren<Collider>();
         findNearestJumpRate = changePositionRate - 2;
         jumpPoints = GameObject.FindGameObjectsWithTag("OffMesh");
-        // This writes to the bullet prefab, so every bullet later spawned from it carries this
-        // value.
-        bullet.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
 
         SetEnemyBehaviour();
         // After the indicator is added, repositioning runs every 5 seconds instead of the
@@ -288,6 +285,8 @@ public class Basic_AI : MonoBehaviour
         GameObject fireObj = (GameObject)Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
         fireObj.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
         fireObj.GetComponentInChildren<DamagePlayer>().enemyName = name;
+        // Set on the copy, so enemies sharing one bullet prefab each deal their own damage.
+        fireObj.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
         if (fireAudio)
         {
             fireAudio.PlayOneShot(fireSound);

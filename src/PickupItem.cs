@@ -11,6 +11,8 @@ public class PickupItem : MonoBehaviour
     public void Drop(int ammo)
     {
         this.gameObject.SetActive(true);
+        // The ammo left is what a later pickup of this item adds.
+        this.ammo = ammo;
         // The item is reparented to pickupParent so it is no longer held.
         gameObject.transform.SetParent(pickupParent);
 

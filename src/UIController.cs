@@ -161,7 +161,9 @@ public class UIController : MonoBehaviour
 	public void PauseGame()
 	{
         // Health is parked and set to 100 while the pause panel is up, and put back in ResumeGame.
-        tempHealth = playerController.hitpoints;
+        // A second pause while the panel is up keeps the health parked by the first.
+        if (!pausePanel.activeSelf)
+            tempHealth = playerController.hitpoints;
         playerController.hitpoints = 100;
 		pausePanel.SetActive(true);
         // timeScale is set to 0 only after 1.2 seconds, so the panel can appear before time stops.
@@ -175,6 +177,8 @@ public class UIController : MonoBehaviour
     }
 	public void ResumeGame()
 	{
+		// A resume within 1.2 seconds of the pause drops the pending stop of time.
+		CancelInvoke("GamePause");
 		Time.timeScale = 1;
 		pausePanel.SetActive(false);
         // Restores the value saved in PauseGame.
@@ -426,7 +430,7 @@ public class UIController : MonoBehaviour
 		{
 			if(AdsManager.Instance.HasRewardedVideo())
 			{
-				// The handler is added on each call that has a video ready.
+				// The handler is added for this video and removed when its result comes.
 				AdsManager.Instance.OnRewardedVideoCallBack += AdsManager_Instance_OnRewardedVideoCallBack;
 				AdsManager.Instance.ShowRewardedVideo (RewardType.DoubleReward, cash);
 			}
@@ -447,6 +451,7 @@ public class UIController : MonoBehaviour
 	{
 		if (_rewardType == RewardType.DoubleReward)
 		{
+			AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
 			if (_result == RewardVideoResults.Completed)
 			{
 				// CompleteGame already paid cash once; adding it again doubles it. E.g. cash 1200

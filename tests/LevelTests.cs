@@ -51,6 +51,7 @@ public class LevelTests : GameTest
     {
         Scenes.Level();
         Find<playercontroller>().hitpoints = 100000;
+        Find<LevelHandler>().EnemyWaves[0].transform.GetChild(1).GetComponent<Basic_AI>().damageToPlayer = 7;
         Engine.Run(0.1f);
         UIController ui = Find<UIController>();
         Basic_AI enemy = Enemies[0];
@@ -64,7 +65,9 @@ public class LevelTests : GameTest
         EffectSettings bullet = Find<EffectSettings>();
         Assert.Equal(Find<PlayerTarget>().gameObject, bullet.Target);
         Assert.Contains(bullet.GetComponentInChildren<DamagePlayer>().enemyName, Enemies.Select(e => e.name));
-        Assert.Equal(enemy.damageToPlayer, bullet.GetComponentInChildren<DamagePlayer>().damage);
+        // The two enemies share one bullet prefab, and each one's bullets carry its own damage.
+        EffectSettings[] bullets = GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<EffectSettings>()).Where(b => b != null).ToArray();
+        Assert.Equal(new[] { 7f, 10f }, bullets.Select(b => b.GetComponentInChildren<DamagePlayer>().damage).Distinct().OrderBy(d => d));
         Engine.Run(9);
         // Arrival is within 0.05 units, where the enemy stops to fire.
         Assert.InRange(Vector3.Distance(enemy.Waypoints[1].position, enemy.transform.position), 0, 0.05f);
@@ -234,6 +237,14 @@ public class LevelTests : GameTest
         Assert.Equal(40, ui.playerController.hitpoints);
         Assert.Equal(1, Time.timeScale);
         Assert.False(ui.pausePanel.activeSelf);
+        // Pausing twice and resuming within 1.2 s gives the health back and leaves time running.
+        ui.gameObject.SendMessage("PauseGame");
+        ui.gameObject.SendMessage("PauseGame");
+        Engine.Run(0.5f);
+        ui.gameObject.SendMessage("ResumeGame");
+        Engine.Run(1);
+        Assert.Equal(40, ui.playerController.hitpoints);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -287,6 +298,9 @@ public class LevelTests : GameTest
         ui.ParentObj.transform.GetChild(3).gameObject.SendMessage("DoubleReward");
         Assert.Equal(600, PlayerPrefs.GetInt("Dollars"));
         Assert.Equal("600", ui.rewardCollected.text);
+        // A second video pays the cash once more, not once for each click before it.
+        ui.ParentObj.transform.GetChild(3).gameObject.SendMessage("DoubleReward");
+        Assert.Equal(900, PlayerPrefs.GetInt("Dollars"));
     }
 
     [Fact]

@@ -111,7 +111,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void ATimeStatisticDropsWholeDays()
+    public void ATimeStatisticCountsWholeDaysInItsHours()
     {
         SaveData save = ScriptableObject.CreateInstance<SaveData>();
         save.gameStats[0].textType = TextType.Time;
@@ -119,6 +119,6 @@ public class MenuTests : GameTest
         save.gameStats[0].max = 93784;
         Scenes.MainMenu(save);
         Engine.Run(0.02f);
-        Assert.Equal("01 : 00 : 00 / 02 : 03 : 04", Label(Find<GameStats>().transform.GetChild(0).GetChild(0), 2));
+        Assert.Equal("25 : 00 : 00 / 26 : 03 : 04", Label(Find<GameStats>().transform.GetChild(0).GetChild(0), 2));
     }
 }

@@ -31,12 +31,11 @@ namespace Belderix.Statistics
                 switch (_data.textType)
                 {
                     case TextType.Time:
-                        // Only the Hours, Minutes and Seconds parts are shown, so whole days drop
-                        // out: 90000 seconds (25 hours) reads "01 : 00 : 00".
+                        // Whole hours, days included: 90000 seconds (25 hours) reads "25 : 00 : 00".
                         timeSpan = TimeSpan.FromSeconds(_data.current);
-                        count.text = timeSpan.Hours.ToString("00") + " : " + timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00") + " / ";
+                        count.text = ((int)timeSpan.TotalHours).ToString("00") + " : " + timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00") + " / ";
                         timeSpan = TimeSpan.FromSeconds(_data.max);
-                        count.text += timeSpan.Hours.ToString("00") + " : " + timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00");
+                        count.text += ((int)timeSpan.TotalHours).ToString("00") + " : " + timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00");
                         break;
                     default:
                         // Plain counts padded to two digits, e.g. "05 / 20".
