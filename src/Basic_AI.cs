@@ -280,9 +280,8 @@ public class Basic_AI : MonoBehaviour
         isFirstFire = false;
         agent.isStopped = true;
         // The full direction is used, so the body also pitches toward a player above or below it.
-        Quaternion rot = Quaternion.LookRotation(fireDir);
-        transform.rotation = rot;
-        GameObject fireObj = (GameObject)Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
+        transform.rotation = Quaternion.LookRotation(fireDir);
+        GameObject fireObj = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
         fireObj.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
         fireObj.GetComponentInChildren<DamagePlayer>().enemyName = name;
         // Set on the copy, so enemies sharing one bullet prefab each deal their own damage.
@@ -356,9 +355,8 @@ public class Basic_AI : MonoBehaviour
         }
         if (deadReplacement)
         {
-            GameObject dead = (GameObject)Instantiate(deadReplacement, transform.position, transform.rotation);
+            GameObject dead = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = dead.transform;
-            Collider[] cols = deadBody.GetComponentsInChildren<Collider>();
             Rigidbody[] rigidbodys = deadBody.GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody rb in rigidbodys)
             {

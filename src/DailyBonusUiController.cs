@@ -155,7 +155,7 @@ public class DailyBonusUiController : MonoBehaviour {
 
 	public void ShowCoins_Effect_And_Sound(int id)
 	{
-		GameObject temp_coin_effect_obj = (GameObject)Instantiate (CoinsEffect, this.transform.position, Quaternion.identity);
+		GameObject temp_coin_effect_obj = Instantiate (CoinsEffect, this.transform.position, Quaternion.identity);
 		// Parented to the day's button so the effect sits on it; it is destroyed after 2 seconds.
 		temp_coin_effect_obj.transform.parent = RewardImages [id].transform;
 		temp_coin_effect_obj.transform.position = RewardImages [id].transform.position;

@@ -49,7 +49,7 @@ namespace Belderix.Achievements
                 if (filler)
                 {
                     // max must be above zero for a usable fill; e.g. 3 of 10 fills 0.3.
-                    filler.fillAmount = (float)_data.current / (float)_data.max;
+                    filler.fillAmount = (float)_data.current / _data.max;
                 }
                 if (reward)
                 {

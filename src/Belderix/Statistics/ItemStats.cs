@@ -47,7 +47,7 @@ namespace Belderix.Statistics
             if (filler)
             {
                 // Needs max above zero; e.g. 5 of 20 fills 0.25.
-                filler.fillAmount = (float)_data.current / (float)_data.max;
+                filler.fillAmount = (float)_data.current / _data.max;
             }
         }
     }
