@@ -19,8 +19,8 @@ public class PickupController : MonoBehaviour
         if (hit.gameObject.tag == "Pickup")
         {
             pickupItem = hit.gameObject.GetComponent<PickupItem>();
-            // pickupType 0 is melee, so both melee and weapon items are picked up here.
-            if(pickupItem.pickupType == PickupItem.Type.weapon || pickupItem.pickupType == 0)
+            // Both melee and weapon items are picked up here.
+            if(pickupItem.pickupType == PickupItem.Type.weapon || pickupItem.pickupType == PickupItem.Type.melee)
             {
                 pickupWeaponIndex = hit.gameObject.GetComponent<PickupItem>().weaponIndex;
                 PickWeapon();
@@ -48,7 +48,7 @@ public class PickupController : MonoBehaviour
         
         // Only non-melee pickups add ammo, and only once the selected weapon matches the pickup's
         // index.
-        if (pickupItem.pickupType != 0)
+        if (pickupItem.pickupType != PickupItem.Type.melee)
         {
             if (weaponcomponent.currentweapon == pickupWeaponIndex)
             {
