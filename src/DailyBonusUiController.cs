@@ -171,10 +171,10 @@ public class DailyBonusUiController : MonoBehaviour {
 
 	public void ActiveRewardImage()
 	{
-		int reward = refCheckDailyBonus.CurrentGiftStatus();
+		int rewardStatus = refCheckDailyBonus.CurrentGiftStatus();
 
 		// The saved status is kept in 0 to 6 by the wrap in RewardCollected, which matches the
 		// seven buttons.
-		RewardImages[reward].interactable = true;
+		RewardImages[rewardStatus].interactable = true;
 	}
 }

@@ -22,8 +22,8 @@ public class Tween_Scale : MonoBehaviour
         if(isTween)
         {
             // PingPong swings the scale between MIN_SCALE and 1. At 0.85 it runs 0.85→1→0.85.
-            float time = (MIN_SCALE + Mathf.PingPong(Time.time * speed, 1.0f - MIN_SCALE));
-            transform.localScale = new Vector3(time, time, time);
+            float scale = MIN_SCALE + Mathf.PingPong(Time.time * speed, 1.0f - MIN_SCALE);
+            transform.localScale = new Vector3(scale, scale, scale);
         }
     }
 }

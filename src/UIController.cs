@@ -358,17 +358,17 @@ public class UIController : MonoBehaviour
 		// Ascending sort; the loop below walks from index 9 down, so row 1 holds the highest
 		// count.
 		killCount.Sort();
-		bool check = false;
-		int num = 1;
+		bool playerRanked = false;
+		int rank = 1;
 		for (int i = 9; i >= 0; i--)
 		{
 			row = Instantiate(RankingRow, ParentObj.transform.position, Quaternion.identity);
 			row.transform.parent = ParentObj.transform;
 			// Only the first row whose count equals the player's becomes the player. On a tie, the
 			// player is ranked above the enemy with the same count.
-			if (killCount[i] == PlayerKills && check == false)
+			if (killCount[i] == PlayerKills && playerRanked == false)
 			{
-				row.GetComponent<Rankings>().num.text = num.ToString();
+				row.GetComponent<Rankings>().num.text = rank.ToString();
 				row.GetComponent<Rankings>().num.color = Color.yellow;
 				row.GetComponent<Rankings>().name.text = PlayerName;
 				row.GetComponent<Rankings>().name.color = Color.yellow;
@@ -376,12 +376,12 @@ public class UIController : MonoBehaviour
 				row.GetComponent<Rankings>().kills.color = Color.yellow;
 				row.GetComponent<Rankings>().reward.text = (killCount[i] * 100).ToString();
 				row.GetComponent<Rankings>().reward.color = Color.yellow;
-				playerRank = num;
-				check = true;
+				playerRank = rank;
+				playerRanked = true;
 			}
 			else
 			{
-				row.GetComponent<Rankings>().num.text = num.ToString();
+				row.GetComponent<Rankings>().num.text = rank.ToString();
 				// The name is picked by sorted row position, not by the kill count it came with.
 				row.GetComponent<Rankings>().name.text = EnemyNames[i];
 				row.GetComponent<Rankings>().kills.text = killCount[i].ToString();
@@ -389,7 +389,7 @@ public class UIController : MonoBehaviour
 				row.GetComponent<Rankings>().reward.text = (killCount[i] * 100).ToString();
 				row.GetComponent<Rankings>().flag.sprite = Flags[Random.Range(0, Flags.Length)];
 			}		
-			num += 1;
+			rank += 1;
 
 		}
 	}
@@ -406,9 +406,9 @@ public class UIController : MonoBehaviour
 			numbers.Add(i);
 		}   
 		   while(numbers.Count > 0){
-			   int tempInt = Random.Range(0,numbers.Count);
-			   int pickedNum = numbers[tempInt];
-			   numbers.RemoveAt(tempInt);
+			   int index = Random.Range(0,numbers.Count);
+			   int pickedNum = numbers[index];
+			   numbers.RemoveAt(index);
 			   RandNumList.Add(pickedNum);
 		   }
 	}
