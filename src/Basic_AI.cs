@@ -283,9 +283,10 @@ public class Basic_AI : MonoBehaviour
         transform.rotation = Quaternion.LookRotation(fireDir);
         GameObject fireObj = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
         fireObj.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
-        fireObj.GetComponentInChildren<DamagePlayer>().enemyName = name;
+        DamagePlayer bulletDamage = fireObj.GetComponentInChildren<DamagePlayer>();
+        bulletDamage.enemyName = name;
         // Set on the copy, so enemies sharing one bullet prefab each deal their own damage.
-        fireObj.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
+        bulletDamage.damage = damageToPlayer;
         if (fireAudio)
         {
             fireAudio.PlayOneShot(fireSound);
